@@ -5,7 +5,8 @@ namespace IxsaNex
 {
     /// <summary>
     /// The first scene's component. The scene fills the settings; Start runs the Lua "main" script
-    /// and, when the settings name a battle (offline, or a server to join), creates the GameWorld.
+    /// and, when the settings name a battle (offline, or a server to join), the GameWorld is created
+    /// once the voice service is ready.
     /// </summary>
     [SLua.CustomLuaClass]
     public class Main : MonoBehaviour
@@ -32,9 +33,15 @@ namespace IxsaNex
         void Start()
         {
             SparkLua.G.doString("require \"main\"");
-            if (IsOffline || !string.IsNullOrEmpty(server))
+        }
+
+        // The battle waits for the voice service (started by main), since GameWorld logs into its room.
+        void Update()
+        {
+            if (Yaya.isYVTInitComplete && (IsOffline || !string.IsNullOrEmpty(server)))
             {
                 new GameObject { name = "GameWorld" }.AddComponent<GameWorld>();
+                enabled = false;
             }
         }
     }

@@ -28,16 +28,18 @@ local function parseTime(t)
     return os.time({year = y, month = mo, day = d, hour = h, min = mi, sec = tonumber(s) or 0})
 end
 
--- A live message is stamped on arrival (live = true) until a history item confirms its time.
+-- A live message is stamped on arrival (live) until a history item confirms its time.
 local function message(type, body, duration, ext, time)
     seq = seq + 1
     return {type = type, body = body, duration = duration or 0, ext = ext, time = time or os.time(), seq = seq,
         live = time == nil, system = body == "$login" or body == "$logout"}
 end
 
+-- A live message is the newest one (the history's clock may run ahead of os.time).
 local function add(list, msg)
+    msg.time = math.max(msg.time, #list > 0 and list[#list].time or 0)
     list[#list + 1] = msg
-    order(list)
+    if #list > maxMessages then table.remove(list, 1) end
 end
 
 -- History merge, oldest item first (Yaya asks newest first): an item equal (type, body, sender) to a
@@ -105,7 +107,7 @@ function Chat:ReceiveP2PMessage(type, data, ext)
     EventManager.Dispatch("ChatPrivateMessage", partner, msg)
 end
 
--- Cloud history of the partner last asked for with RequestPrivateHistory (else by the expand).
+-- Cloud history of the partner last asked for by RequestPrivateHistory (else by the expand).
 function Chat:AddP2PHistoryMessages(list)
     local partner = Chat.historyPartner or (list[1] and Chat.PartnerOf(list[1].ext)) or ""
     merge(listOf(Chat.private, partner), list)
@@ -133,7 +135,7 @@ function Chat:YaYaReconnectionNotify()
     EventManager.Dispatch("ChatReconnected", rooms)
 end
 
--- A send found the user out of the channel: join it again silently.
+-- A send found the user out of the channel: rejoin silently.
 function Chat:ReconnectChannel(roomId)
     local j = Chat.joined[roomId]
     Yaya.LoginChannel(roomId, 1, j and j.ext or "", "rejoin")

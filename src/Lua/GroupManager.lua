@@ -65,7 +65,7 @@ function GroupManager.Begin(param, userId, leagueId)
         local s = param and param[k]
         m[k] = s and tonumber(s) or v
     end
-    -- Methods live in the table itself: C# reads them with a plain index.
+    -- Methods in the table itself: C# reads them with a plain index.
     for k, f in pairs(M) do m[k] = f end
     m:Reset()
     GroupManager.current = m
@@ -168,8 +168,7 @@ function M:ChangePlayerController(userId, cx, cy, separate, shot)
     g.shot = g.shot or on(shot)
 end
 
--- Eats (stars), whooses and shots (type 3 with isShot: a dress or a baozi by colorId); an id already
--- held is ignored.
+-- Eats (stars), whooses and shots (type 3, isShot: a dress or a baozi by colorId); known ids ignored.
 function M:Add(kind, type, z, o, dress, colorId)
     local byId = self[kind .. "ById"]
     if byId[o.id] then return end
@@ -192,7 +191,7 @@ function M:AddNewShots(id, size, x, y, speedX, speedY, dress, colorId)
     self:Add("shot", 3, 88, {id = id, size = size, x = x, y = y, speedX = speedX, speedY = speedY}, dress, colorId)
 end
 
--- Keeps o inside the map; true when it had to be moved.
+-- Keeps o in the map; true when moved.
 function M:Clamp(o)
     local lim, x, y = max(0, self.mapsize - self:R(o.size)), o.x, o.y
     o.x, o.y = min(lim, max(-lim, x)), min(lim, max(-lim, y))

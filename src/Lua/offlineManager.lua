@@ -5,7 +5,7 @@ offlineManager = {cx = 0, cy = 0}
 local step, startSize, eatCount, massEatCount = 0.03, 20, 300, 1500
 local seed = 12345
 
--- Eat placement only (not a rule of the manager's steps): a small LCG.
+-- Eat placement (not a rule of the steps): a small LCG.
 local function rand()
     seed = (seed * 1103515245 + 12345) % 2147483648
     return seed / 2147483648

@@ -16,8 +16,6 @@ namespace Spark
         static Dictionary<string, Type> types = new Dictionary<string, Type>();
         static GameObject holder;
 
-        static Assets() { Host.onReset += built.Clear; }
-
         // The prefab (GameObject) or its component T; null when the list lacks the path or the prefab lacks T.
         public static T Load<T>(string path) where T : Object
         {
@@ -49,7 +47,7 @@ namespace Spark
             {
                 holder = new GameObject { name = "[Prefabs]" };
                 holder.SetActive(false);
-                Object.DontDestroyOnLoad(holder);
+                holder.hideFlags = HideFlags.HideAndDontSave;
             }
             GameObject root = new GameObject { name = Path.GetFileName(path) }, go = root;
             root.transform.SetParent(holder.transform, false);

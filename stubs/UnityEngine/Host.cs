@@ -22,12 +22,16 @@ public static class Host
 
     public static void Reset()
     {
-        foreach (var go in all)
+        // Loaded assets (a root with HideAndDontSave) outlive the reset, as they outlive a scene.
+        all.RemoveAll(go =>
         {
+            Transform t = go.transform;
+            while (t.parent != null) t = t.parent;
+            if (t.gameObject.hideFlags == HideFlags.HideAndDontSave) return false;
             go.destroyed = true;
             go.components.ForEach(c => c.destroyed = true);
-        }
-        all.Clear();
+            return true;
+        });
         pending.Clear();
         routines.Clear();
         nextKeys.Clear();
