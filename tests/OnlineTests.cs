@@ -17,7 +17,6 @@ public class OnlineTests : IDisposable
     public OnlineTests()
     {
         Host.Reset();
-        ResCache.Clean(); // a new world: its cached prefabs are gone
         Yaya.isYVTLogin = false;
         SparkLua.G.doString("package.loaded.main = nil"); // Main runs main.lua again (Yaya's SDK listener)
     }
@@ -55,7 +54,7 @@ public class OnlineTests : IDisposable
     static void Wait(int steps) => Run(steps, () => false);
 
     // The scene of the example: camera, UIMain and Main with the battle's settings.
-    GameWorld Join(bool newBattle = true, string league = null)
+    GameWorld Join(bool newBattle = true, string league = null, string interval = null)
     {
         var camera = new GameObject { name = "Main Camera" };
         camera.tag = "MainCamera";
@@ -68,6 +67,7 @@ public class OnlineTests : IDisposable
         main.token = league == null ? "p1" : "p1:" + league;
         main.leagueId = league;
         main.isNewBattle = newBattle;
+        main.param = interval == null ? null : new Dictionary<string, string> { ["interval"] = interval };
         Until(() => GameWorld.instance != null && GameWorld.instance.net.logined);
         Assert.Equal(server.BattleId, NetMain.battleId);
         return GameWorld.instance;
@@ -224,6 +224,16 @@ public class OnlineTests : IDisposable
         Assert.Null(Lua("GroupManager.current"));
         Assert.Equal(LayerMask.GetMask("Default"), Camera.main.cullingMask);
         Assert.DoesNotContain(Host.objects, o => o.GetComponent<Background>() != null);
+    }
+
+    [Fact]
+    public void IntervalParamSetsTheServersFrameInterval()
+    {
+        GameWorld world = Join(interval: "60");
+        uint first = world.net.curFrame;
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        Wait(40);
+        Assert.InRange((world.net.curFrame - first) * 60 / clock.Elapsed.TotalMilliseconds, 0.8, 1.2);
     }
 
     [Fact]

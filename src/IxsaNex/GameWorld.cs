@@ -96,6 +96,12 @@ namespace IxsaNex
             instance = this;
             gamePaused = false;
 
+            // The network part is created first: the "interval" param below sets its interval.
+            if (!Main.instance.IsOffline)
+            {
+                InitNet();
+            }
+
             SLua.LuaTable param = null;
             if (Main.instance.param != null)
             {
@@ -148,7 +154,6 @@ namespace IxsaNex
             isOffline = Main.instance.IsOffline;
             if (!isOffline)
             {
-                InitNet();
                 changePlayer = groupManager["ChangePlayer"] as SLua.LuaFunction;
                 changePlayerController = groupManager["ChangePlayerController"] as SLua.LuaFunction;
                 addNewPlayer = groupManager["AddNewPlayer"] as SLua.LuaFunction;

@@ -1,4 +1,4 @@
-// Stand-in for the game's battle server (its console start):
+// Stand-in for the game's battle server, its console start:
 // dotnet run --project stubs/GameServer -- --port N [--time S] [--interval MS] [--map SIZE]
 using System;
 using System.Globalization;
@@ -11,8 +11,8 @@ namespace GameServer
         {
             double Arg(string name, double def)
             {
-                int i = Array.IndexOf(args, "--" + name);
-                return i >= 0 && i + 1 < args.Length ? double.Parse(args[i + 1], CultureInfo.InvariantCulture) : def;
+                int i = Array.IndexOf(args, "--" + name) + 1;
+                return i > 0 && i < args.Length ? double.Parse(args[i], CultureInfo.InvariantCulture) : def;
             }
             var server = new Server(Arg("time", 300), (int)Arg("interval", 30), (float)Arg("map", 50));
             server.Start((int)Arg("port", 7777));

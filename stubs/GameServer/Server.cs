@@ -25,8 +25,8 @@ namespace GameServer
             new[] { "pifu/dress3", "pifu/light1", null, null },
             new[] { "pifu/nosuchdress", null, null, null },
         };
-        // Sizes for GroupManager.lua: a new player may split (20), then shoot (16).
-        const float PlayerSize = 40, WhooseSize = 10;
+        // A player's size for GroupManager.lua: it may split (20), then shoot (16).
+        const float PlayerSize = 40;
         static readonly JsonSerializerOptions Json = new JsonSerializerOptions { IncludeFields = true };
 
         public int Port;
@@ -36,7 +36,6 @@ namespace GameServer
         readonly double time;
         readonly float mapSize;
         int interval;
-        readonly object gate = new object();
         readonly Stopwatch clock = new Stopwatch();
         readonly List<Client> clients = new List<Client>();
         readonly Dictionary<int, Player> players = new Dictionary<int, Player>();
@@ -49,28 +48,26 @@ namespace GameServer
             public TcpClient tcp;
             public int userId;
             public uint frame;
-            public List<object> next = new List<object>();
+            public List<object> next = new List<object>(); // the news for its next frame
         }
 
         class Player
         {
             public int userId;
-            public string leagueId, userName, area = "local";
+            public string leagueId, userName;
             public string[] dress;
             public float x, y, controllerX, controllerY;
-            public double born = -1; // -1: never spawned
+            public double born = -1; // never spawned
         }
 
         class Input
         {
             public string kind = "controller";
-            public int userId;
+            public int userId, separate, shot;
             public float controllerX, controllerY;
-            public int separate, shot;
         }
 
-        // time: seconds of the battle; interval: ms between frames (a client's "interval" wins);
-        // mapSize: half the map's side, as GroupManager's "mapsize".
+        // interval: ms between frames (a client's "interval" wins); mapSize: GroupManager's "mapsize".
         public Server(double time = 300, int interval = 30, float mapSize = 50)
         {
             (this.time, this.interval, this.mapSize) = (time, interval, mapSize);
@@ -78,7 +75,7 @@ namespace GameServer
 
         double Now => clock.Elapsed.TotalSeconds;
 
-        // Port 0 takes a free one (see Port).
+        // Port 0 takes a free one.
         public void Start(int port)
         {
             listener = new TcpListener(IPAddress.Loopback, port);
@@ -98,7 +95,7 @@ namespace GameServer
 
         public void Stop()
         {
-            lock (gate)
+            lock (clients)
             {
                 Ended.Set();
                 listener.Stop();
@@ -108,7 +105,7 @@ namespace GameServer
 
         static void Run(Action a) => new Thread(() => Quiet(a)) { IsBackground = true }.Start();
 
-        // A closed socket ends the loop quietly.
+        // A closed socket ends quietly.
         static void Quiet(Action a)
         {
             try
@@ -124,13 +121,9 @@ namespace GameServer
         {
             for (double next = interval; !Ended.IsSet; next += interval)
             {
-                Thread.Sleep(Math.Max(0, (int)(next - clock.Elapsed.TotalMilliseconds)));
-                lock (gate)
+                Thread.Sleep(Math.Max(0, (int)(next - Now * 1000)));
+                lock (clients)
                 {
-                    if (Ended.IsSet)
-                    {
-                        return;
-                    }
                     if (Now >= time)
                     {
                         Console.WriteLine("battle " + BattleId + " ended");
@@ -157,13 +150,13 @@ namespace GameServer
                 for (string line; (line = reader.ReadLine()) != null;)
                 {
                     JsonElement m = JsonDocument.Parse(line).RootElement;
-                    lock (gate)
+                    lock (clients)
                     {
                         Handle(c, m, m.GetProperty("op").GetString());
                     }
                 }
             });
-            lock (gate)
+            lock (clients)
             {
                 c.tcp.Close();
                 if (clients.Remove(c))
@@ -181,7 +174,7 @@ namespace GameServer
                 c.userId = m.GetProperty("userId").GetInt32();
                 string token = m.GetProperty("token").GetString() ?? "";
                 interval = Math.Max(1, m.GetProperty("interval").GetInt32());
-                Console.WriteLine("user " + c.userId + " (token " + token + ", watch " + m.GetProperty("watchID") + ") joined, interval " + interval + " ms");
+                Console.WriteLine($"user {c.userId} joined (token {token}, watch {m.GetProperty("watchID")})");
                 if (!players.TryGetValue(c.userId, out Player p))
                 {
                     // The stand-in's accounts: the token is "name" or "name:league".
@@ -195,7 +188,7 @@ namespace GameServer
                 clients.Add(c);
                 // The first frame: the map, and the players in the battle (its own on a rejoin).
                 c.next.Add(new { kind = "eat", data = Enumerable.Range(1, 300).Select(i => Item(i, 0.95f, 1 + i % 3)) });
-                c.next.Add(new { kind = "whoose", data = Enumerable.Range(1001, 8).Select(i => Item(i, 0.7f, WhooseSize)) });
+                c.next.Add(new { kind = "whoose", data = Enumerable.Range(1001, 8).Select(i => Item(i, 0.7f, 10)) });
                 c.next.AddRange(players.Values.Where(o => o.born >= 0 && clients.Any(k => k.userId == o.userId)).Select(Info));
                 if (p.born >= 0)
                 {
@@ -211,14 +204,9 @@ namespace GameServer
                 }
                 // A new life at the next spawn point, told to everyone.
                 Player p = players[c.userId];
-                Spread(spawns++, mapSize * 0.8f, out p.x, out p.y);
+                (p.x, p.y) = Spread(spawns++, mapSize * 0.8f);
                 p.born = Now;
-                var info = new
-                {
-                    p.userId, p.leagueId, p.userName, p.area, dress1 = p.dress[0], dress2 = p.dress[1], dress3 = p.dress[2],
-                    dress4 = p.dress[3], lifeTime = 0f, size = PlayerSize, positionX = p.x, positionY = p.y,
-                };
-                Tell(null, new { kind = "newPlayer", data = new[] { info } });
+                Tell(null, new { kind = "newPlayer", data = new[] { Info(p) } });
             }
             else if (op == "input")
             {
@@ -238,27 +226,25 @@ namespace GameServer
 
         void Tell(Client except, object news) => clients.Where(o => o != except).ToList().ForEach(o => o.next.Add(news));
 
-        // A player as it (re)appeared: one part (speeds, angle and lastSeparateTime 0).
+        // A player as it (re)appeared, both a ReceivePlayerInfo (one part, speeds and angle 0) and a
+        // NewPlayerInfo (which skips kind, controller and players).
         object Info(Player p) => new
         {
-            kind = "player", p.userId, p.controllerX, p.controllerY, p.leagueId, p.userName, p.area,
+            kind = "player", p.userId, p.controllerX, p.controllerY, p.leagueId, p.userName, area = "local",
             dress1 = p.dress[0], dress2 = p.dress[1], dress3 = p.dress[2], dress4 = p.dress[3],
-            lifeTime = (float)(Now - p.born),
+            lifeTime = (float)(Now - p.born), size = PlayerSize, positionX = p.x, positionY = p.y,
             players = new[] { new { id = 1, size = PlayerSize, positionX = p.x, positionY = p.y } },
         };
 
         object Item(int id, float spread, float size)
         {
-            Spread(id, mapSize * spread, out float x, out float y);
+            var (x, y) = Spread(id, mapSize * spread);
             return new { id, size, positionX = x, positionY = y, speedX = 0f, speedY = 0f, baseSize = size };
         }
 
-        // Point n of a low-discrepancy sequence over [-r, r]^2: deterministic and evenly spread.
-        static void Spread(int n, float r, out float x, out float y)
-        {
-            x = (float)(((0.5 + n * 0.7548776662) % 1 * 2 - 1) * r);
-            y = (float)(((0.5 + n * 0.5698402910) % 1 * 2 - 1) * r);
-        }
+        // Point n of a low-discrepancy sequence over [-r, r]^2: fixed and evenly spread.
+        static (float, float) Spread(int n, float r) =>
+            ((float)(((0.5 + n * 0.7548776662) % 1 * 2 - 1) * r), (float)(((0.5 + n * 0.5698402910) % 1 * 2 - 1) * r));
 
         void Write(Client c, object message)
         {
