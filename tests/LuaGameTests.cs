@@ -57,8 +57,7 @@ public class LuaGameTests
         main.userId = 1;
         main.leagueId = "L";
         main.isNewBattle = true;
-        Host.Step(0.03f);
-        Host.Step(0.03f);
+        for (int i = 0; i < 10 && GameWorld.instance == null; i++) Host.Step(0.03f);
         SparkLua.G.doString("offlineManager.Stop() GroupManager.current:Destroy()");
 
         var param = new LuaTable(SparkLua.G);
