@@ -72,7 +72,7 @@ public static class Program
             if (Time.time >= nextPrint)
             {
                 nextPrint += 1;
-                PrintScreen(main.userId);
+                PrintScreen();
             }
             Thread.Sleep(15);
         }
@@ -102,7 +102,7 @@ public static class Program
         }
     }
 
-    static void PrintScreen(int userId)
+    static void PrintScreen()
     {
         Camera cam = Camera.main;
         var p = cam.transform.position;

@@ -8,14 +8,12 @@ using UnityEngine;
 [SLua.CustomLuaClass]
 public class SoundMonitor : MonoBehaviour
 {
-    // Sizes a new monitor starts with.
+    // The sizes at silence and at full volume, shared by every monitor.
     public static float minSize = 1f;
     public static float maxSize = 1.5f;
 
     public Action<float> VolumeChanged;
 
-    private float small = minSize;
-    private float large = maxSize;
     private float volume;
 
     public static SoundMonitor Get(GameObject go)
@@ -31,8 +29,8 @@ public class SoundMonitor : MonoBehaviour
 
     public void SetSizes(float min, float max)
     {
-        small = min;
-        large = max;
+        minSize = min;
+        maxSize = max;
     }
 
     void Update()
@@ -46,6 +44,6 @@ public class SoundMonitor : MonoBehaviour
                 VolumeChanged(v);
             }
         }
-        transform.localScale = Vector3.one * (small + (large - small) * volume);
+        transform.localScale = Vector3.one * (minSize + (maxSize - minSize) * volume);
     }
 }

@@ -139,13 +139,7 @@ public class LuaGameTests
     }
 
     [Fact]
-    public void GroupManagerRules()
-    {
-        Run();
-    }
-
-    [Fact]
-    public void SameInputsGiveSamePositions()
+    public void GroupManagerRulesGiveTheSameFramesForTheSameInputs()
     {
         Assert.Equal(Run(), Run());
     }

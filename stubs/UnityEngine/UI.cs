@@ -48,7 +48,7 @@ namespace UnityEngine.UI
     {
         public RectTransform content;
         public bool inertia = true;
-            float hidden => content.rect.width - ((RectTransform)transform).rect.width;
+        float hidden => content.rect.width - ((RectTransform)transform).rect.width;
 
         public float horizontalNormalizedPosition
         {

@@ -157,7 +157,7 @@ namespace YunvaIM
         {
             if (runner == null)
             {
-                runner = new GameObject("YunVaRunner") { hideFlags = HideFlags.HideAndDontSave }.AddComponent<Runner>();
+                runner = new GameObject("YunVaRunner").AddComponent<Runner>();
             }
         }
 
