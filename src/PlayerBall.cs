@@ -108,7 +108,7 @@ public class PlayerBall : GameBall
         }
         // The invulnerability effect shows only while lifeTime is in [0, 3). The animator skips
         // ahead by the time already spent, and the effect is unspawned after the rest; lifeTime
-        // 1.2 gives 1800 ms.
+        // 1.2 gives 1800 ms. DestroyGameObject cancels that timeout.
         if (lifeTime < 3f && lifeTime >= 0)
         {
              wd = PoolManager.Spawn<Transform>(ResCache.WudiPrefab).gameObject;
@@ -116,8 +116,14 @@ public class PlayerBall : GameBall
              wd.transform.localPosition = Vector3.zero;
              wd.transform.localScale = vector;
              wd.GetComponentInChildren<Animator>().SetTime(lifeTime);
-             Scheduler.Timeout(() => PoolManager.Unspawn(wd), (int)((3 - lifeTime) * 1000));
+             Scheduler.Timeout(UnspawnWudi, (int)((3 - lifeTime) * 1000));
         }
+    }
+
+    private void UnspawnWudi()
+    {
+        PoolManager.Unspawn(wd);
+        wd = null;
     }
 
     private void UpdateMove()
@@ -140,6 +146,7 @@ public class PlayerBall : GameBall
         if (!(GameWorld.instance == null) && !(gameObject == null))
         {
             transform.DOKill();
+            Scheduler.Remove(UnspawnWudi);
 
             if (this.arrow)
                 PoolManager.Unspawn(arrow.transform, true);

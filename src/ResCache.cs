@@ -215,6 +215,7 @@ public class ResCache
         wudiPrefab = null;
         arrowPrefab = null;
         back1 = null;
+        teamArrow = null;
 
         dressObjects.Clear();
     }

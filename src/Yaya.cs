@@ -167,9 +167,8 @@ public class Yaya {
     }
 
     /// <summary>
-    /// Does nothing until Start has initialised the SDK. A failed account login retries itself
-    /// immediately with no limit and drops onSuccess; onSuccess runs only after the channel login
-    /// succeeds.
+    /// Does nothing until Start has initialised the SDK. A failed account login tries again a
+    /// second later with the same onSuccess; onSuccess runs only after the channel login succeeds.
     /// </summary>
     public static void Login(string id, string username, string[] wildcard, LuaFunction onSuccess) {
         Debug.Log("Yaya isInit: " + isInit);
@@ -192,7 +191,7 @@ public class Yaya {
                 isLogin = true;
                 logData = resp;
             }else{
-                Login(id, username, wildcard, null);
+                Spark.Scheduler.Timeout(() => Login(id, username, wildcard, onSuccess), 1000);
                 Mylog(resp.result + string.Format("-----登录Yaya失败，错误消息：{0}", resp.msg));
             }
             

@@ -52,11 +52,13 @@ public class ChatTests
         Assert.False(Yaya.isLogin);
         YunVaService.Reconnect();
         Steps(2);
+        Assert.False(Yaya.isLogin); // the retry waits a second
+        Steps(10);
         Assert.True(Yaya.isLogin);
-        Assert.Equal(0.0, Lua("return ok")); // the retry drops onSuccess
+        Assert.Equal(1.0, Lua("return ok")); // the retry keeps onSuccess
         Lua("Yaya.Login('7', 'Ann', {}, function() ok = ok + 1 end)");
         Steps(1);
-        Assert.Equal(1.0, Lua("return ok"));
+        Assert.Equal(2.0, Lua("return ok"));
 
         YunVaService.Login("8", "Bob").LoginChannel("room1");
         Bob("before");

@@ -146,15 +146,22 @@ public class OwnClassesTests
         Assert.False(player.gameObject.activeSelf);
         Assert.Equal(1, player.transform.childCount);
 
-        // The same dress comes back from the pool, clean, and snaps again on its first Move.
-        var again = (PlayerBall)Lua("return IxsaNex.GameBall.Create(1, false, 'cy', nil, 'pifu/dress1', nil, nil, 3, 5)");
+        // The same dress comes back from the pool, clean, and snaps again on its first Move; its new
+        // invulnerability effect outlives the first one's timeout (1.8 s).
+        var again = (PlayerBall)Lua("return IxsaNex.GameBall.Create(1, false, 'cy', nil, 'pifu/dress1', nil, nil, 3, 0)");
         Assert.Same(player, again);
+        var wudi = again.gameObject.GetComponentInChildren<Animator>().gameObject;
         Assert.Null(again.gameObject.GetComponentInChildren<RototeSmoothDamp>());
         Assert.Equal("cy", again.gameObject.GetComponentInChildren<TextMeshPro>().text);
         Lua("local b = ... b:Move(-4, 0, 0, 1, 0, false, false)", again);
         Assert.Equal(-4f, again.transform.position.x);
+        Steps(12, 0.05f);
+        Assert.True(wudi.activeInHierarchy);
+        Object.Destroy(ResCache.TeamArrow);
+        Host.Step(0.05f);
         ResCache.Clean();
         Assert.Empty(ResCache.dressObjects);
+        Assert.True(ResCache.TeamArrow != null);
     }
 
     [Fact]
@@ -169,6 +176,12 @@ public class OwnClassesTests
         Host.Step(0.05f);
         Vector3 p = render.transform.position;
         Assert.Equal(new[] { 4.444f, 2.5f, 10 }, new[] { p.x, p.y, p.z }.Select(v => (float)System.Math.Round(v, 3)));
+        // Offsets move the element's point by screen pixels; scale sizes the linked object.
+        var moved = new GameObject("moved");
+        Lua("local e, r = ... IxsaNex.UIGameObject.Begin(e, r, 0, 108, 2)", element, moved);
+        Host.Step(0.05f);
+        Assert.Equal(4f, moved.transform.position.y, 3);
+        Assert.Equal(2f, moved.transform.localScale.x);
         element.SetActive(false);
         Assert.False(render.activeSelf);
         element.SetActive(true);

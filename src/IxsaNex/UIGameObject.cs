@@ -24,6 +24,7 @@ namespace IxsaNex
             g.offestX = offestX;
             g.offestY = offestY;
             g.scale = scale;
+            render.transform.localScale *= scale;
             return g;
         }
 
@@ -34,9 +35,10 @@ namespace IxsaNex
         {
             if (render != null)
             {
-                // The element's position is read as screen pixels, and its z is the distance in
-                // front of the camera. A z of 0 places the object at the camera itself.
-                render.transform.position = Camera.main.ScreenToWorldPoint(transform.position);
+                // The element's position, moved by the offsets, is read as screen pixels, and its z
+                // is the distance in front of the camera. A z of 0 places the object at the camera
+                // itself.
+                render.transform.position = Camera.main.ScreenToWorldPoint(transform.position + new Vector3(offestX, offestY));
             }
         }
 

@@ -46,6 +46,7 @@ namespace PriraRa{
 
 			mesh.Clear ();
 			positionGroups.Clear();
+			vertexCount = 0;
 		}
 		
 		private int vertexCount;
