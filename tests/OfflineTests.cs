@@ -20,6 +20,7 @@ public class OfflineTests
         var main = new GameObject { name = "Main" }.AddComponent<Main>();
         main.IsOffline = main.isNewBattle = true;
         main.userId = 1;
+        main.param = new Dictionary<string, string> { ["interval"] = "50" }; // online only: no effect here
         Steps(4);
         Assert.Equal(300.0, Lua("return #GroupManager.current.eats"));
         Assert.Equal(1, cam.cullingMask);

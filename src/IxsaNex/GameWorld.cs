@@ -96,7 +96,8 @@ namespace IxsaNex
             instance = this;
             gamePaused = false;
 
-            // The network part is created first: the "interval" param below sets its interval.
+            // The network part is created first: the "interval" param below sets its interval (online
+            // only; offline there is no network part).
             if (!Main.instance.IsOffline)
             {
                 InitNet();
@@ -112,7 +113,7 @@ namespace IxsaNex
                 {
                     switch (item.Key)
                     {
-                        case "interval": net.netInterval = int.Parse(item.Value); break;
+                        case "interval": if (net) net.netInterval = int.Parse(item.Value); break;
                         case "camerasize": cameraSize = float.Parse(item.Value); break;
                         case "camerasizepow": cameraSizePow = float.Parse(item.Value); break;
                         case "mincamerasize": minCameraSize = float.Parse(item.Value); break;
