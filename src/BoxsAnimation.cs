@@ -12,13 +12,13 @@ public class BoxsAnimation : MonoBehaviour
 
     public static void BeginMove(GameObject obj, Vector3 endPos, LuaFunction callback)
     {
-        BoxsAnimation boxsAnimation = obj.AddComponent<BoxsAnimation>();
+        obj.AddComponent<BoxsAnimation>();
         // Calls the Lua callback with no arguments once the 0.2 s move finishes.
         Tweener tweener = obj.transform.DOMove(endPos, 0.2f, false);
         tweener.SetEase(Ease.OutQuart);
         tweener.OnComplete(delegate ()
         {
-            callback.call(new object[0]);
+            callback.call();
         });
     }
 

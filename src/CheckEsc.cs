@@ -19,8 +19,7 @@ public class CheckEsc : MonoBehaviour
     /// </summary>
     public static void Begin()
     {
-        GameObject gameObject = GameObject.Find("UIMain");
-        gameObject.AddComponent<CheckEsc>();
+        GameObject.Find("UIMain").AddComponent<CheckEsc>();
     }
 
     private void Start()

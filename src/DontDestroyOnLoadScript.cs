@@ -11,6 +11,6 @@ public class DontDestroyOnLoadScript : MonoBehaviour
 	/// </summary>
 	private void Awake()
 	{
-		DontDestroyOnLoad(base.gameObject);
+		DontDestroyOnLoad(gameObject);
 	}
 }

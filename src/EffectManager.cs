@@ -61,7 +61,7 @@ public class EffectManager : MonoBehaviour
             if (!particleDuarations.ContainsKey(effectName))
             {
                 // Duration is measured once per effect name, from the first clone spawned.
-                particleDuarations.Add(effectName, global::GameUtils.GetParticleDuaration(effect));
+                particleDuarations.Add(effectName, GameUtils.GetParticleDuaration(effect));
             }
             StartCoroutine(DelayUnspawn(effect));
         }

@@ -143,7 +143,7 @@ public class PlayerBall : GameBall
 
     protected override void DestroyGameObject()
     {
-        if (!(GameWorld.instance == null) && !(gameObject == null))
+        if (GameWorld.instance != null && gameObject != null)
         {
             transform.DOKill();
             Scheduler.Remove(UnspawnWudi);

@@ -50,8 +50,7 @@ public class ResCache
     {
         if (index >= 0 && index <= 4)
         {
-            GameObject gameObject = ballPrefabs[index];
-            if (gameObject == null)
+            if (ballPrefabs[index] == null)
             {
                 ballPrefabs[index] = Assets.Load<GameObject>("Prefab/pifu/ball" + (index + 1) + ".prefab");
             }
@@ -64,8 +63,7 @@ public class ResCache
     {
         if (index >= 0 && index <= 4)
         {
-            GameObject gameObject = baoziPrefabs[index];
-            if (gameObject == null)
+            if (baoziPrefabs[index] == null)
             {
                 baoziPrefabs[index] = Assets.Load<GameObject>("Prefab/baozi/baozi" + (index + 1) + ".prefab");
             }
@@ -81,8 +79,7 @@ public class ResCache
     {
         if (index >= 0 && index <= 3)
         {
-            GameObject gameObject = starPrefabs[index];
-            if (gameObject == null)
+            if (starPrefabs[index] == null)
             {
                 starPrefabs[index] = Assets.Load<GameObject>("Prefab/pifu/star" + index + ".prefab");
             }

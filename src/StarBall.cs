@@ -14,7 +14,7 @@ public class StarBall : GameBall
     public override void Move(float posX, float posY, float sortOrder, float scaler, float angle, bool showLight, bool isSeparate)
     {
         // Stars jump straight to the server position with no smoothing.
-        base.transform.position = new Vector3(posX, posY, sortOrder);
+        transform.position = new Vector3(posX, posY, sortOrder);
         base.Move(posX, posY, sortOrder, scaler, angle, showLight, isSeparate);
     }
 }

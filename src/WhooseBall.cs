@@ -40,7 +40,7 @@ public class WhooseBall : GameBall
 
     protected override void DestroyGameObject()
     {
-        if (!(GameWorld.instance == null) && !(gameObject == null))
+        if (GameWorld.instance != null && gameObject != null)
         {
             // Reset so that a reused ball snaps into place on its first Move.
             isInit = false;

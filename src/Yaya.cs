@@ -122,7 +122,7 @@ public class Yaya {
     /// </summary>
     private static void NetStateNotify(object data) {
         ImNetStateNotify resp = data as ImNetStateNotify;
-        isConnecting = resp.netState == YvNet.YvNetConnect ? true : false;
+        isConnecting = resp.netState == YvNet.YvNetConnect;
         if (!isConnecting) {
             isLogin = false;
         }
@@ -334,7 +334,7 @@ public class Yaya {
             return;
         }
         
-        var result = YunVaImSDK.instance.SendP2PTextMessage(userId, msg, delegate(ImChatFriendResp data){
+        YunVaImSDK.instance.SendP2PTextMessage(userId, msg, delegate(ImChatFriendResp data){
             Mylog("SendP2PTextMessage", data.result, data.msg);
         }, GetRandStr(), expand);
     }
@@ -648,7 +648,7 @@ public class Yaya {
         string t = GetTimeStamp();
         Debug.Log("YVTmic===" + t);
         // Game audio is muted while the real-time mic is open and unmuted when it closes.
-        SetAudioEnabled(open == false);
+        SetAudioEnabled(!open);
         Spark.External.SparkSDKUtil.Call("YVTmic", open ? "true" : "false", expand);
     }
 

@@ -481,13 +481,13 @@ namespace IxsaNex
                 if (t.gameObject.activeInHierarchy)
                 {
                     var teamPos = (Vector2)item.value;
-                    var col = (Vector2)teamPos - (Vector2)mainCamera.transform.position;
+                    var col = teamPos - (Vector2)mainCamera.transform.position;
                     col = col.normalized;
                     t.localEulerAngles = new Vector3(0, 0, GameUtils.Angel(col));
                     // The arrow goes where the line to the teammate meets the view edge, then
                     // moves inward by 0.6 times its size. The size is 1/12 of the half-height, so
                     // 1 at size 12.
-                    var pos2 = GameUtils.GetIntersectPoint((Vector2)mainCamera.transform.position, (Vector2)teamPos, mainCamera.orthographicSize * mainCamera.aspect, mainCamera.orthographicSize);
+                    var pos2 = GameUtils.GetIntersectPoint(mainCamera.transform.position, teamPos, mainCamera.orthographicSize * mainCamera.aspect, mainCamera.orthographicSize);
                     var arrowSize = mainCamera.orthographicSize / 12;
                     pos2 = pos2 - col * arrowSize * 0.6f;
                     t.transform.position = pos2;
