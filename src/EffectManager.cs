@@ -7,7 +7,7 @@ using Spark;
 [CustomLuaClass]
 public class EffectManager : MonoBehaviour
 {
-    private Dictionary<string, float> particleDuarations;
+    private Dictionary<string, float> particleDurations;
 
     private Dictionary<string, Transform> loaded;
 
@@ -33,7 +33,7 @@ public class EffectManager : MonoBehaviour
                     name = "EffectManager"
                 };
                 EffectManager.instance = gameObject.AddComponent<EffectManager>();
-                EffectManager.instance.particleDuarations = new Dictionary<string, float>();
+                EffectManager.instance.particleDurations = new Dictionary<string, float>();
                 EffectManager.instance.loaded = new Dictionary<string, Transform>();
                 DontDestroyOnLoad(gameObject);
             }
@@ -58,10 +58,10 @@ public class EffectManager : MonoBehaviour
         effect.name = effectName;
         if (autoDestroy)
         {
-            if (!particleDuarations.ContainsKey(effectName))
+            if (!particleDurations.ContainsKey(effectName))
             {
                 // Duration is measured once per effect name, from the first clone spawned.
-                particleDuarations.Add(effectName, GameUtils.GetParticleDuaration(effect));
+                particleDurations.Add(effectName, GameUtils.GetParticleDuaration(effect));
             }
             StartCoroutine(DelayUnspawn(effect));
         }
@@ -72,7 +72,7 @@ public class EffectManager : MonoBehaviour
     {
         if (effectClone != null)
         {
-            yield return new WaitForSeconds(particleDuarations[effectClone.name]);
+            yield return new WaitForSeconds(particleDurations[effectClone.name]);
             PoolManager.Unspawn(effectClone, true);
         }
         yield break;

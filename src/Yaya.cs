@@ -45,7 +45,7 @@ public class Yaya {
     /// <summary>
     /// Counter behind GetRandStr; it wraps so the returned strings stay within "0".."1000".
     /// </summary>
-    private static int str = 0;
+    private static int randStrCount = 0;
 
     private static int YVTmode = 1;
 
@@ -471,17 +471,17 @@ public class Yaya {
     /// Sequence tag sent with each message as its flag value.
     /// </summary>
     private static string GetRandStr() {
-        str = str + 1;
-        if (str > 1000) {
-            str = 0;
+        randStrCount = randStrCount + 1;
+        if (randStrCount > 1000) {
+            randStrCount = 0;
         }
-        return "" + str;
+        return "" + randStrCount;
     }
 
 	private static int ConvertDateTimeInt(System.DateTime time)
 	{
-		// The epoch is moved to local time, so the result counts seconds from local midnight on 1
-		// Jan 1970, matching ctime parsed as local time.
+		// The epoch is moved to local time, so a ctime parsed as local time gives the seconds since
+		// the Unix epoch.
 		System.DateTime startDate = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
 		return (int)(time-startDate).TotalSeconds;
 	}

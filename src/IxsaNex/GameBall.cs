@@ -9,7 +9,7 @@ namespace IxsaNex
         protected const float desiredTime = 0.2f;
         protected const float splitTime = 0.1f;
         const int desiredMs = 200;
-        const int spliteMs = 100;
+        const int splitMs = 100;
 
         protected float scale = 0.01f;
 
@@ -118,7 +118,7 @@ namespace IxsaNex
             int ms = desiredMs;
             if (target != null && target.smoothTime <= splitTime)
             {
-                ms = spliteMs;
+                ms = splitMs;
             }
             Spark.Scheduler.Timeout(DestroyGameObject, ms);
         }

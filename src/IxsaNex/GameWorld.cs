@@ -481,15 +481,15 @@ namespace IxsaNex
                 if (t.gameObject.activeInHierarchy)
                 {
                     var teamPos = (Vector2)item.value;
-                    var col = teamPos - (Vector2)mainCamera.transform.position;
-                    col = col.normalized;
-                    t.localEulerAngles = new Vector3(0, 0, GameUtils.Angel(col));
+                    var dir = teamPos - (Vector2)mainCamera.transform.position;
+                    dir = dir.normalized;
+                    t.localEulerAngles = new Vector3(0, 0, GameUtils.Angel(dir));
                     // The arrow goes where the line to the teammate meets the view edge, then
                     // moves inward by 0.6 times its size. The size is 1/12 of the half-height, so
                     // 1 at size 12.
                     var pos2 = GameUtils.GetIntersectPoint(mainCamera.transform.position, teamPos, mainCamera.orthographicSize * mainCamera.aspect, mainCamera.orthographicSize);
                     var arrowSize = mainCamera.orthographicSize / 12;
-                    pos2 = pos2 - col * arrowSize * 0.6f;
+                    pos2 = pos2 - dir * arrowSize * 0.6f;
                     t.transform.position = pos2;
                     t.transform.localScale = Vector3.one * arrowSize;
                 }

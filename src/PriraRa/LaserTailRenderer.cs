@@ -55,24 +55,24 @@ namespace PriraRa{
 			
 			Vector3 posO = mTrans.position;
 
-			LaserGroup lasergourp;
+			LaserGroup laserGroup;
 			
 			// 下面添加一个点
-			lasergourp = new LaserGroup();
-			lasergourp.time = Time.time;
-			lasergourp.positions = new Vector3[laser.positions.Length];
+			laserGroup = new LaserGroup();
+			laserGroup.time = Time.time;
+			laserGroup.positions = new Vector3[laser.positions.Length];
 
 			for (int i = 0; i < laser.positions.Length; i++) {
 				// Shapes are stored in world space and the current position is subtracted again
 				// when building vertices, so older shapes stay where they were emitted while this
 				// object moves.
-				lasergourp.positions[i] = laser.positions[i] + posO;
+				laserGroup.positions[i] = laser.positions[i] + posO;
 			}
 			
 			// vertexCount is the running total over all stored groups. The arrays below are sized
 			// before pruning, so they can have more slots than get filled.
-			vertexCount += lasergourp.positions.Length;
-			positionGroups.Add (lasergourp);
+			vertexCount += laserGroup.positions.Length;
+			positionGroups.Add (laserGroup);
 
 			Vector3[] vertices = new Vector3[vertexCount];
 			Vector2[] uvs = new Vector2[vertexCount];
@@ -82,11 +82,11 @@ namespace PriraRa{
 
 			// 删除老的
 			for (int i = positionGroups.Count - 1; i >= 0 ; i--) {
-				lasergourp = positionGroups[i];
-				float age = Time.time - lasergourp.time;
+				laserGroup = positionGroups[i];
+				float age = Time.time - laserGroup.time;
 				if (age > durTime) {
-					vertexCount -= lasergourp.positions.Length;
-					positionGroups.Remove (lasergourp);
+					vertexCount -= laserGroup.positions.Length;
+					positionGroups.Remove (laserGroup);
 				}
 			}
 
@@ -97,16 +97,16 @@ namespace PriraRa{
 			int lastVerOffset = 0;
 
 			for (int groupIndex = 0; groupIndex < positionGroups.Count; groupIndex++) {
-				lasergourp = positionGroups[groupIndex];
-				float age = Time.time - lasergourp.time;
-				int vC = lasergourp.positions.Length;
+				laserGroup = positionGroups[groupIndex];
+				float age = Time.time - laserGroup.time;
+				int vC = laserGroup.positions.Length;
 				float vInterval = 1f / (vC - 1);
 				float agePercent = Mathf.Clamp01 (age / durTime);
 
 				int verOffset = verticeIndex;
 
 				for (int posit = 0; posit < vC; posit ++){
-					Vector3 p = lasergourp.positions[posit] - posO;
+					Vector3 p = laserGroup.positions[posit] - posO;
 					vertices[verticeIndex] = p;
 					// u goes from 0 (just emitted) to 1 (durTime old); v goes from 0 to 1 along
 					// the beam.
@@ -156,7 +156,7 @@ namespace PriraRa{
 
 
 				}
-				lastVertexCount = lasergourp.positions.Length;
+				lastVertexCount = laserGroup.positions.Length;
 				lastVerOffset = verOffset;
 			}
 
