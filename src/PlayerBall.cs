@@ -38,7 +38,7 @@ public class PlayerBall : GameBall
         // The z coordinate carries sortOrder, so z sets which balls draw in front.
         newPos.z = sortOrder;
         // Radians to degrees (180/π); for example, an angle of 1.5708 gives 90.
-        float num = angle * 57.29578f;
+        float degrees = angle * Mathf.Rad2Deg;
         // The first Move after spawning or reuse snaps into place so the ball does not glide in
         // from its pooled position.
         if (!isInit)
@@ -48,18 +48,18 @@ public class PlayerBall : GameBall
             {
                 // The arrow sits 90 degrees off the movement angle. The tail below uses the raw
                 // angle.
-                arrow.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, num + 90f));
+                arrow.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, degrees + 90f));
             }
             isInit = true;
         }
         else if (arrow != null)
         {
-            arrow.SmoothTo(new Vector3(0f, 0f, num + 90f));
+            arrow.SmoothTo(new Vector3(0f, 0f, degrees + 90f));
         }
         if (tail != null)
         {
             tail.gameObject.SetActive(showLight);
-            tail.transform.eulerAngles = new Vector3(0f, 0f, num);
+            tail.transform.eulerAngles = new Vector3(0f, 0f, degrees);
         }
         if (light != null)
         {
@@ -72,11 +72,11 @@ public class PlayerBall : GameBall
     {
         // Unregistered by OnDisable, or by UpdateMove itself once the ball is no longer usable.
         Scheduler.Update(UpdateMove);
-        Vector3 vector = new Vector3(splitTime, splitTime, splitTime);
+        Vector3 childScale = new Vector3(0.1f, 0.1f, 0.1f);
         textMesh = PoolManager.Spawn<TextMeshPro>(ResCache.TextPrefab);
         textMesh.transform.SetParent(transform, false);
         textMesh.transform.localPosition = Vector3.zero;
-        textMesh.transform.localScale = vector;
+        textMesh.transform.localScale = childScale;
         string text = userName;
         if (leagueId != null)
         {
@@ -84,7 +84,7 @@ public class PlayerBall : GameBall
             text = "<color=#00FF00>[" + leagueId + "]</color>" + text;
         }
         textMesh.text = text;
-        vector = new Vector3(0.4f, 0.4f, 0.4f);
+        childScale = new Vector3(0.4f, 0.4f, 0.4f);
         if (showArrow)
         {
             arrow = PoolManager.Spawn<RototeSmoothDamp>(ResCache.ArrowPrefab);
@@ -96,14 +96,14 @@ public class PlayerBall : GameBall
             light = ResCache.SpawnDress<Transform>(dress2);
             light.transform.SetParent(transform, false);
             light.transform.localPosition = Vector3.zero;
-            light.transform.localScale = vector;
+            light.transform.localScale = childScale;
         }
         if (dress3 != null)
         {
             tail = ResCache.SpawnDress<Transform>(dress3);
             tail.SetParent(transform, false);
             tail.localPosition = Vector3.zero;
-            tail.localScale = vector;
+            tail.localScale = childScale;
             tail.localEulerAngles = new Vector3(0.0f, 0.0f, -45f);
         }
         // The invulnerability effect shows only while lifeTime is in [0, 3). The animator skips
@@ -114,7 +114,7 @@ public class PlayerBall : GameBall
              wd = PoolManager.Spawn<Transform>(ResCache.WudiPrefab).gameObject;
              wd.transform.SetParent(transform, false);
              wd.transform.localPosition = Vector3.zero;
-             wd.transform.localScale = vector;
+             wd.transform.localScale = childScale;
              wd.GetComponentInChildren<Animator>().SetTime(lifeTime);
              Scheduler.Timeout(UnspawnWudi, (int)((3 - lifeTime) * 1000));
         }
@@ -171,12 +171,12 @@ public class PlayerBall : GameBall
     {
         // Scale runs 0.8 → 1.2 → 0.8 → 1.0 of size in 0.08 s steps; size 2 gives 1.6, 2.4, 1.6, 2.
         Vector3 endValue = new Vector3(size, size, size);
-        Vector3 vector = endValue * 0.8f;
-        Vector3 endValue2 = endValue * 1.2f;
-        transform.localScale = vector;
-        transform.DOScale(endValue2, 0.08f);
-        transform.DOScale(vector, 0.08f).SetDelay(0.08f);
-        transform.DOScale(endValue, 0.08f).SetDelay(0.16f);
+        Vector3 shrunk = endValue * 0.8f;
+        Vector3 grown = endValue * 1.2f;
+        transform.localScale = shrunk;
+        transform.DOScale(grown, interval);
+        transform.DOScale(shrunk, interval).SetDelay(interval);
+        transform.DOScale(endValue, interval).SetDelay(interval * 2);
     }
 
     /// <summary>
@@ -185,11 +185,11 @@ public class PlayerBall : GameBall
     public override void PlaySaparateFrontAnim(float size)
     {
         Vector3 endValue = new Vector3(size, size, size);
-        Vector3 vector = endValue * 0.8f;
-        Vector3 vector2 = endValue * 1.2f;
-        transform.localScale = vector;
-        transform.DOScale(vector2, 0.08f).SetDelay(0.08f);
-        transform.DOScale(endValue, 0.08f).SetDelay(0.16f);
+        Vector3 shrunk = endValue * 0.8f;
+        Vector3 grown = endValue * 1.2f;
+        transform.localScale = shrunk;
+        transform.DOScale(grown, interval).SetDelay(interval);
+        transform.DOScale(endValue, interval).SetDelay(interval * 2);
     }
 
     private void OnDisable()

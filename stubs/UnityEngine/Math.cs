@@ -105,7 +105,7 @@ public struct Quaternion
 
 public static class Mathf
 {
-    public const float PI = (float)Math.PI, Deg2Rad = PI / 180f, Rad2Deg = 180f / PI;
+    public const float PI = (float)Math.PI, Deg2Rad = PI / 180f, Rad2Deg = 57.29578f;
     public static float Max(float a, float b) => Math.Max(a, b);
     public static float Min(float a, float b) => Math.Min(a, b);
     public static float Abs(float f) => Math.Abs(f);
