@@ -6,7 +6,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-// The first commit's Lua wrappers and BindExtension, driven from Lua in the game's state.
+// The Lua wrappers and BindExtension, driven from Lua in the game's state.
 public class LuaWrapperTests
 {
     static object Run(string code, params object[] args)

@@ -10,7 +10,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The first commit's C# jobs, started from Lua where the class is Lua-facing.
+// The game's C# jobs, started from Lua where the class is Lua-facing.
 public class OwnClassesTests
 {
     static object Lua(string code, params object[] args)
