@@ -179,9 +179,9 @@ public class Yaya {
         logData = null;
         // Double braces escape the JSON braces in string.Format, giving
         // {"nickname":"name","uid":"id"}.
-        var st = "{{\"nickname\":\"{0}\",\"uid\":\"{1}\"}}";
-        var logs = string.Format(st, username, id);
-        YunvaIM.YunVaImSDK.instance.YunVaOnLogin(logs, "100", wildcard, 0, delegate(ImThirdLoginResp resp) {
+        var format = "{{\"nickname\":\"{0}\",\"uid\":\"{1}\"}}";
+        var loginJson = string.Format(format, username, id);
+        YunvaIM.YunVaImSDK.instance.YunVaOnLogin(loginJson, "100", wildcard, 0, delegate(ImThirdLoginResp resp) {
             if (resp.result == 0) {
                 // Turns on volume notifications so GetVolume has values while recording.
                 YunvaIM.YunVaImSDK.instance.RecordSetInfoReq(true);
